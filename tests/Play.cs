@@ -1,0 +1,53 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Starts the player as its Main does, with saved values of the test's own, and runs its commands.
+/// </summary>
+static class Play
+{
+    public static void Start(string culture = "en-US", Action arrangeSaved = null)
+    {
+        CultureInfo.CurrentUICulture = new CultureInfo(culture);
+        PlayerPrefs.filePath = Path.Combine(Path.GetTempPath(), "jewel-prefs-" + Guid.NewGuid() + ".txt");
+        arrangeSaved?.Invoke();
+        Player.Boot();
+    }
+
+    /// <summary>
+    /// Runs the commands and returns the last screen.
+    /// </summary>
+    public static string Do(params string[] commands)
+    {
+        string screen = Player.Screen();
+        foreach (string command in commands)
+            screen = Player.Run(command);
+        return screen;
+    }
+
+    /// <summary>
+    /// Runs the commands and returns what was written on standard output meanwhile: the sounds.
+    /// </summary>
+    public static string Heard(params string[] commands)
+    {
+        TextWriter console = Console.Out;
+        StringWriter heard = new StringWriter();
+        Console.SetOut(heard);
+        try
+        {
+            Do(commands);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return heard.ToString();
+    }
+
+    public static T Find<T>(string name)
+    {
+        return GameObject.Find(name).GetComponent<T>();
+    }
+}
