@@ -46,6 +46,25 @@ static class Play
         return heard.ToString();
     }
 
+    public static GameController Board()
+    {
+        return Find<GameController>("GM");
+    }
+
+    /// <summary>
+    /// Paints three cells in the bottom left corner red and taps one of them, which starts the
+    /// round, then plays it out to the end. Returns the round's score.
+    /// </summary>
+    public static int Round()
+    {
+        GameController board = Board();
+        board.ListOfTiles[0, 9].currentGem = 0;
+        board.ListOfTiles[0, 8].currentGem = 0;
+        board.ListOfTiles[1, 9].currentGem = 0;
+        Do("tap 0 9", "wait 61");
+        return board.totalScore;
+    }
+
     public static T Find<T>(string name)
     {
         return GameObject.Find(name).GetComponent<T>();
