@@ -825,6 +825,7 @@ public class GameController : MonoBehaviour
         // The 0.5 s delay lets the result screen start sliding in before the high-score board
         // moves.
         StartCoroutine(moveObject(1f, new Vector3(201, 392, 0), highscroe.transform));
+        StartCoroutine(highscroe.GetComponent<boardMovement>().signEffects());
     }
     /// <summary>
     /// Ends a round: stops fire mode and the move check, shows results, and saves the high score,

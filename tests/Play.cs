@@ -65,6 +65,35 @@ static class Play
         return board.totalScore;
     }
 
+    /// <summary>
+    /// From the title menu through the level select to the board of the saved level.
+    /// </summary>
+    public static GameController OpenBoard(string culture = "en-US", Action arrangeSaved = null)
+    {
+        Start(culture, arrangeSaved);
+        Do("click PlayButton", "wait 0.5", "click LevelButton" + PlayerPrefs.GetInt("level"), "wait 0.5");
+        return Board();
+    }
+
+    /// <summary>
+    /// Colours the whole board so that no two neighbours match: no group of three anywhere.
+    /// </summary>
+    public static void PaintNoMoves()
+    {
+        GameController board = Board();
+        for (int col = 0; col < board.width; col++)
+        {
+            for (int row = 0; row < board.height; row++)
+                board.ListOfTiles[col, row].currentGem = (col + 2 * row) % 4;
+        }
+    }
+
+    public static void Paint(int gem, params (int col, int row)[] cells)
+    {
+        foreach ((int col, int row) in cells)
+            Board().ListOfTiles[col, row].currentGem = gem;
+    }
+
     public static T Find<T>(string name)
     {
         return GameObject.Find(name).GetComponent<T>();
