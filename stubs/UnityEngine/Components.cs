@@ -20,16 +20,14 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// There are no animations to play: a trigger is kept and nothing moves.
+    /// There are no animations to play: a trigger sets nothing in motion.
     /// </summary>
     public class Animator : Behaviour
     {
         public float speed { get; set; } = 1f;
-        public string lastTrigger { get; private set; }
 
         public void SetTrigger(string name)
         {
-            lastTrigger = name;
         }
     }
 

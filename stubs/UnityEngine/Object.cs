@@ -61,11 +61,6 @@ namespace UnityEngine
             return RuntimeHelpers.GetHashCode(this);
         }
 
-        public override string ToString()
-        {
-            return objectName;
-        }
-
         /// <summary>
         /// Copies a GameObject with its children and components into the current scene.
         /// </summary>
@@ -115,8 +110,6 @@ namespace UnityEngine
             Attach(new Transform());
             Host.Register(this);
         }
-
-        public GameObject() : this("New Game Object") { }
 
         internal Transform trans => (Transform)components[0];
 
@@ -224,11 +217,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
         }
 
         public T GetComponentInChildren<T>()
