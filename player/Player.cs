@@ -75,8 +75,7 @@ public static class Player
                 Host.Frame();
                 break;
             case "tap" when words.Length == 3:
-                GameObject gm = GameObject.Find("GM");
-                GameController board = gm == null ? null : gm.GetComponent<GameController>();
+                GameController board = Board();
                 if (board == null || !int.TryParse(words[1], out int col) || !int.TryParse(words[2], out int row)
                     || col < 0 || col >= board.width || row < 0 || row >= board.height || board.ListOfTiles[col, row] == null)
                     return "no gem to tap at " + words[1] + " " + words[2];
@@ -111,6 +110,15 @@ public static class Player
             && (go.GetComponent<MenuButtons>() != null || go.GetComponent<gameButtons>() != null || go.GetComponent<LevelSelectButtons>() != null));
     }
 
+    /// <summary>
+    /// The board scene's controller, or null in the other scenes.
+    /// </summary>
+    static GameController Board()
+    {
+        GameObject gm = GameObject.Find("GM");
+        return gm == null ? null : gm.GetComponent<GameController>();
+    }
+
     public static string Screen()
     {
         StringBuilder screen = new StringBuilder();
@@ -122,8 +130,7 @@ public static class Player
             if (text != null && text.enabled)
                 screen.AppendLine(go.name + ": " + text.text.Replace("\n", " / "));
         }
-        GameObject gm = GameObject.Find("GM");
-        GameController board = gm == null ? null : gm.GetComponent<GameController>();
+        GameController board = Board();
         if (board != null && board.ListOfTiles != null)
         {
             for (int row = 0; row < board.height; row++)
