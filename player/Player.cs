@@ -17,7 +17,7 @@ public static class Player
     public static void Main(string[] args)
     {
         PlayerPrefs.filePath = Environment.GetEnvironmentVariable("PLAYERPREFS_FILE")
-            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "DefaultCompany", "JewelDiamonds", "playerprefs.txt");
+            ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "DefaultCompany", "GemPuzzle", "playerprefs.txt");
         Boot();
         Console.WriteLine(Screen());
         IEnumerable<string> commands = args.Length > 0 ? args : ReadLines(Console.In);
@@ -102,12 +102,22 @@ public static class Player
     }
 
     /// <summary>
-    /// The buttons of the scene that can be clicked: active objects with a button script.
+    /// The buttons of the scene that can be clicked: objects on screen with a button script.
     /// </summary>
     static IEnumerable<GameObject> Buttons()
     {
-        return Host.sceneObjects.Where(go => go.activeInHierarchy
+        return Host.sceneObjects.Where(go => OnScreen(go)
             && (go.GetComponent<MenuButtons>() != null || go.GetComponent<gameButtons>() != null || go.GetComponent<LevelSelectButtons>() != null));
+    }
+
+    /// <summary>
+    /// Whether the object is active and its position, with its parents', lies on the scenes'
+    /// canvas: 1080 by 1920 around its centre.
+    /// </summary>
+    static bool OnScreen(GameObject go)
+    {
+        Vector3 at = go.transform.position;
+        return go.activeInHierarchy && Math.Abs(at.x) <= 540 && Math.Abs(at.y) <= 960;
     }
 
     /// <summary>
@@ -124,10 +134,10 @@ public static class Player
         StringBuilder screen = new StringBuilder();
         screen.AppendLine("scene " + Host.sceneIndex);
         screen.AppendLine("buttons: " + string.Join(", ", Buttons().Select(b => b.name)));
-        foreach (GameObject go in Host.sceneObjects.Where(go => go.activeInHierarchy))
+        foreach (GameObject go in Host.sceneObjects.Where(OnScreen))
         {
             Text text = go.GetComponent<Text>();
-            if (text != null && text.enabled)
+            if (text != null && text.enabled && text.color.a > 0f)
                 screen.AppendLine(go.name + ": " + text.text.Replace("\n", " / "));
         }
         GameController board = Board();

@@ -24,8 +24,8 @@ public class BoardTests
         float maxY = Enumerable.Range(0, center.childCount).Max(i => center.GetChild(i).localPosition.y);
         Assert.Equal(0f, minX + maxX, 3);
         Assert.Equal(0f, minY + maxY, 3);
-        foreach (string label in new[] { "ResumeLabel: WEITER", "RestartLabel: NEUSTART", "LevelLabel: LEVEL", "ContinueLabel: FORTFAHREN", "ScoreLabel: PUNKTE" })
-            Assert.Contains(label, screen);
+        Assert.Contains("ScoreLabel: PUNKTE", screen);
+        Assert.Equal(("WEITER", "NEUSTART", "LEVEL", "FORTFAHREN"), (board.Resume.text, board.Restart.text, board.LevelText.text, board.Continue.text));
         Assert.True(board.audioControlerOther.mute && board.audioControlerFire.mute);
     }
 
@@ -216,13 +216,15 @@ public class BoardTests
     public void RestartMainMenuContinueAndEscapeLeaveTheBoard()
     {
         GameController first = Play.OpenBoard();
-        Play.Do("click RestartButton", "wait 0.5");
+        Play.Do("click PauseButton", "wait 2.5", "click RestartButton", "wait 0.5");
         Assert.Equal(1, Host.sceneIndex);
         Assert.NotSame(first, Play.Board());
 
-        Play.Do("click MainMenuButton", "wait 0.5");
+        Play.Do("click PauseButton", "wait 2.5", "click MainMenuButton", "wait 0.5");
         Assert.Equal(2, Host.sceneIndex);
-        Play.Do("click LevelButton0", "wait 0.5", "click ContinueButton", "wait 0.5");
+        Play.Do("click LevelButton0", "wait 0.5");
+        Play.Round();
+        Play.Do("click ContinueButton", "wait 0.5");
         Assert.Equal(2, Host.sceneIndex);
         Play.Do("click LevelButton0", "wait 0.5", "click PauseButton", "wait 0.2", "key Escape", "wait 0.5");
         Assert.Equal(0, Host.sceneIndex);

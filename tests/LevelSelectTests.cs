@@ -20,6 +20,7 @@ public class LevelSelectTests
 
         Play.Do("click LevelButton2", "wait 0.5");
         Assert.Equal(1, Host.sceneIndex);
+        Play.Round();
         Play.Do("click ContinueButton", "wait 0.5", "click PlayButton", "wait 0.5");
         Assert.Equal(1, Host.sceneIndex);
     }
@@ -57,7 +58,7 @@ public class LevelSelectTests
     public void StyleButtonsSaveTheStyleAndTheBoardUsesIt()
     {
         StartAtLevelSelect();
-        string screen = Play.Do("click SquareStyleButton");
+        string screen = Play.Do("click ChallengeButton", "wait 0.6", "click SquareStyleButton");
         Assert.Equal(1, PlayerPrefs.GetInt("jewelstyle"));
         Assert.Contains("SquareStyleLabel: DEACTIVATE\nHeartStyleLabel: ACTIVATE\nStarStyleLabel: ACTIVATE\nGoldStyleLabel: ACTIVATE", screen);
 
@@ -68,7 +69,7 @@ public class LevelSelectTests
         Assert.Contains("HeartStyleLabel: ACTIVATE", screen);
 
         Play.Do("click GoldStyleButton", "click BackButton", "wait 0.5");
-        screen = Play.Do("click PlayButton", "wait 0.5");
+        screen = Play.Do("click PlayButton", "wait 0.5", "click ChallengeButton", "wait 0.6");
         Assert.Equal(4, PlayerPrefs.GetInt("jewelstyle"));
         Assert.Contains("GoldStyleLabel: DEACTIVATE", screen);
 

@@ -12,7 +12,7 @@ public class MenuTests
         string screen = Play.Do("click AboutButton");
 
         Assert.Contains("PlayLabel: JOUER", screen);
-        Assert.Contains("AboutText: DefaultCompany / v0.1 / Jewel Diamonds / 2020 /  / Touchez", screen);
+        Assert.Matches("AboutText: DefaultCompany / v0.1 / [^/]+ / 2020 /  / Touchez", screen);
         Assert.Equal(1, PlayerPrefs.GetInt("music"));
         GameObject musicPlayer = GameObject.Find("musicPlayer(Clone)");
 
