@@ -21,7 +21,11 @@ public static class Scenes
     {
         GameObject go = new GameObject(name);
         if (parent != null)
+        {
+            // A child starts at its parent's place, as a scene file's local position would put it.
             go.transform.parent = parent.transform;
+            go.transform.localPosition = new Vector3(0, 0, 0);
+        }
         go.SetActive(active);
         return go;
     }
@@ -170,11 +174,11 @@ public static class Scenes
         GameButton("PauseButton", 0, null);
         gc.menuBG = Picture("MenuBackground", null, false).gameObject;
         gc.menuScreen = Make("PauseMenu");
+        gc.menuScreen.transform.localPosition = new Vector3(0, -2000, 0);
         gc.Resume = Label("ResumeLabel", GameButton("ResumeButton", 1, gc.menuScreen));
         gc.Restart = Label("RestartLabel", GameButton("RestartButton", 2, gc.menuScreen));
         GameButton("MainMenuButton", 3, gc.menuScreen);
         GameButton("AboutButton", 4, gc.menuScreen);
-        gc.menuScreen.transform.localPosition = new Vector3(0, -2000, 0);
         gc.musicButton = Picture("SoundButton", null, false).gameObject;
         gc.musicButton.AddComponent<gameButtons>().buttonID = 7;
         gc.musicIcon = Picture("SoundIcon", gc.musicButton);
@@ -186,13 +190,13 @@ public static class Scenes
 
         gc.resultBG = Picture("ResultBackground", null, false).gameObject;
         gc.resultScren = Make("ResultScreen");
+        gc.resultScren.transform.localPosition = new Vector3(0, -2000, 0);
         gc.finalScore = Label("FinalScore", gc.resultScren);
         gc.textLevelIndex = Make("LevelIndex", gc.resultScren);
         gc.LevelText = Label("LevelLabel", gc.textLevelIndex);
         gc.levelGem = Picture("LevelGem", gc.resultScren).gameObject;
         gc.levelStar = Label("LevelNumber", gc.resultScren).gameObject;
         gc.Continue = Label("ContinueLabel", GameButton("ContinueButton", 6, gc.resultScren));
-        gc.resultScren.transform.localPosition = new Vector3(0, -2000, 0);
 
         gc.highscroe = Make("HighScoreBoard");
         gc.highscroe.transform.localPosition = new Vector3(201, 1200, 0);
@@ -214,11 +218,11 @@ public static class Scenes
 
         control.challangeBg = Picture("ChallengeBackground", null, false).gameObject;
         control.challangemenu = Make("ChallengePanel");
+        control.challangemenu.transform.localPosition = new Vector3(0, -2000, 0);
         control.equipButton1 = StyleButton("SquareStyleButton", 17, control.challangemenu);
         control.equipButton2 = StyleButton("HeartStyleButton", 18, control.challangemenu);
         control.equipButton3 = StyleButton("StarStyleButton", 19, control.challangemenu);
         control.equipButton4 = StyleButton("GoldStyleButton", 24, control.challangemenu);
-        control.challangemenu.transform.localPosition = new Vector3(0, -2000, 0);
 
         control.onCompletePanel = Make("OnCompletePanel", null, false);
         control.endlessMode = Picture("EndlessButton", control.onCompletePanel).gameObject;
