@@ -53,7 +53,8 @@ public class Fires : MonoBehaviour
     public IEnumerator FadeIn(GameObject go)
     {
         go.SetActive(true);
-        for(float ft = 0; ft <= 1f; ft += 0.1f)
+        // The bound allows for the sum's rounding, so the last step reaches 1.
+        for(float ft = 0; ft <= 1.05f; ft += 0.1f)
         {
             Color c = go.GetComponent<Image>().color;
             c.a = ft;

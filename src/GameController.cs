@@ -394,7 +394,8 @@ public class GameController : MonoBehaviour
     }
     /// <summary>
     /// One-shot move check. It looks for any tile whose matching group has at least 3 distinct
-    /// members; if there is none, it clears and refills the board.
+    /// members; if there is none, it clears and refills the board. A second scan, 2 s later,
+    /// that finds none starts the check again.
     /// </summary>
     public IEnumerator findBlocks()
     {
@@ -478,6 +479,9 @@ public class GameController : MonoBehaviour
             if (found)
                 break;
         }
+        // A board still without a move is checked, cleared and refilled again.
+        if (!found)
+            helper = StartCoroutine(findBlocks());
     }
     /// <summary>
     /// Shows a banner while blocking input. Clicks are only re-enabled after the panel has shrunk
@@ -524,9 +528,10 @@ public class GameController : MonoBehaviour
         yield return new WaitForSeconds(1f);
         do
         {
-            // The panel shrinks 0.02 per step until x is back to 1, about 150 steps. Each step
-            // waits on both real and scaled time.
-            panelTwo.transform.localScale = new Vector3(panelTwo.transform.localScale.x - 0.02f, panelTwo.transform.localScale.y - 0.01f);
+            // The panel shrinks 0.02 per step until x is back to 1, about 150 steps. Each axis
+            // shrinks by a fifth of its growth step, so y is back to 1 with x. Each step waits on
+            // both real and scaled time.
+            panelTwo.transform.localScale = new Vector3(panelTwo.transform.localScale.x - 0.02f, panelTwo.transform.localScale.y - 0.001f);
             yield return StartCoroutine(WaitForRealSeconds((float)0.01));
             yield return new WaitForSeconds(0.05f);
         } while (panelTwo.transform.localScale.x > 1f);
@@ -592,8 +597,9 @@ public class GameController : MonoBehaviour
                             break;
                         case 4:
                             // In the power-up branch, a roll of 0..14 picks the piece: 2 bomb, 3
-                            // hammer, 4 side rocket, 5 coloured rocket. Any other roll, or a
-                            // failed level gate, places nothing in this cell on this pass.
+                            // hammer, 4 side rocket, 5 coloured rocket. Any other roll rolls 0..4
+                            // again for this cell; a failed level gate places nothing in this cell
+                            // on this pass.
                             i = rnd.Next(15);
 
                             //BOMB
@@ -687,8 +693,8 @@ public class GameController : MonoBehaviour
                             }
                             else
                             {
-                                rnd.Next(5);
-                                iy--;
+                                i = rnd.Next(5);
+                                iy++;
                                 continue;
                             }
                             break;
@@ -734,8 +740,8 @@ public class GameController : MonoBehaviour
         {
             yield return new WaitForSeconds(0.04f);
             // While paused, the camera animation is stopped but the meter does not drain.
-            // moveMenuDown turns the animation back on.
-            if (pauseOn)
+            // moveMenuDown turns the animation back on. Once the round is over, the loop ends.
+            if (pauseOn && !gameEnded)
                 camera.GetComponent<Animator>().enabled = false;
             else
             {

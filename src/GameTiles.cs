@@ -24,10 +24,10 @@ public class GameTiles : MonoBehaviour
     public int currentGem = 5;
     public bool blinking;
     /// <summary>
-    /// Holds one tap's collection. It is indexed with no bounds check, so a bonus chain that
-    /// gathers more than 80 entries overflows it.
+    /// Holds one tap's collection. A bonus area lists at most 17 cells (a hammer's row and column),
+    /// and each bonus caught in it adds at most a board of 80 more, so 17 boards hold any chain.
     /// </summary>
-    public GameObject[] objToDestroy = new GameObject[80];
+    public GameObject[] objToDestroy = new GameObject[17 * 80];
     public GameObject currentGemObj;
 
     //prefabs
@@ -89,7 +89,7 @@ public class GameTiles : MonoBehaviour
             isNew = false;
             Vector3 end1 = new Vector3(transform.position.x, topYpos - 0.65f * yPos, 0f);
 
-            StartCoroutine(moveObject(0.01f * 50, end1, transform));
+            queue = StartCoroutine(moveObject(0.01f * 50, end1, transform));
         }
     }
 
@@ -100,12 +100,12 @@ public class GameTiles : MonoBehaviour
         // so two slides do not fight over the same transform.
         if (moveDownAmmount != 0)
         {
-            StopCoroutine("moveObject");
+            if (queue != null) StopCoroutine(queue);
 
-            // The target is measured from the current position, so newFinalpos must already hold
-            // 0.65 × rows. For 3 rows that is 1.95 units down.
-            Vector3 end1 = new Vector3(transform.position.x, transform.position.y - newFinalpos, 0f);
-            StartCoroutine(moveObject(0.01f * 50, end1, transform));
+            // The target is the cell's own place, 0.65 world units per row below the top, so a
+            // slide cut short midway still ends in its cell.
+            Vector3 end1 = new Vector3(transform.position.x, topYpos - 0.65f * yPos, 0f);
+            queue = StartCoroutine(moveObject(0.01f * 50, end1, transform));
             moveDownAmmount = 0;
         }
 
@@ -127,7 +127,9 @@ public class GameTiles : MonoBehaviour
                 CheckUpDownLeftRight(gameObject, "asd");
                
             }
-            else
+            // A bonus is gathered only when input is open, so a locked tap marks no piece as
+            // scanned.
+            else if (control.clickAvailable)
             {
                 scannedPowerUp = true;
                 powerUp(currentGem, 0);
@@ -226,7 +228,9 @@ public class GameTiles : MonoBehaviour
 
     private IEnumerator blinkGems()
     {
-        // objToDestroy[0] is always the tapped tile, written first by the flood fill.
+        // objToDestroy[0] is always the tapped tile, written first by the flood fill. The pair is
+        // copied here, since the end of a slide clears this tile's array during the waits.
+        GameObject[] objToDestroy = { this.objToDestroy[0], this.objToDestroy[1] };
         control.StartCoroutine(control.FadeOut(objToDestroy[0], true));
         objToDestroy[0].GetComponent<GameTiles>().blinking = true;
         if (objToDestroy[1] != null)
@@ -266,10 +270,12 @@ public class GameTiles : MonoBehaviour
     /// <summary>
     /// Called on a bonus tile caught in another bonus. It appends its own area to the caller's
     /// array from startFrom and returns the next free slot, so both keep writing into one list. It
-    /// does not follow further bonuses.
+    /// counts its pieces in its own objectsFound from zero, for the caller to add. It does not
+    /// follow further bonuses.
     /// </summary>
     private int aditionalPowerUp(int startFrom, int indexOfPowerUp, GameObject[] objArray)
     {
+        objectsFound = 0;
         switch (indexOfPowerUp)
         {
             case 5:
@@ -434,6 +440,7 @@ public class GameTiles : MonoBehaviour
                                 // Nested expansion writes into the same array from the current
                                 // index, so the indices stay contiguous.
                                 next = control.ListOfTiles[i, j].aditionalPowerUp(next, control.ListOfTiles[i, j].currentGem, objToDestroy);
+                                objectsFound += control.ListOfTiles[i, j].objectsFound;
                             }
                         }
                     }
@@ -456,6 +463,7 @@ public class GameTiles : MonoBehaviour
                         {
                             control.ListOfTiles[i, yPos].scannedPowerUp = true;
                             next = control.ListOfTiles[i, yPos].aditionalPowerUp(next, control.ListOfTiles[i, yPos].currentGem, objToDestroy);
+                            objectsFound += control.ListOfTiles[i, yPos].objectsFound;
                         }
                     }
                 }
@@ -470,6 +478,7 @@ public class GameTiles : MonoBehaviour
                         {
                             control.ListOfTiles[xPos, j].scannedPowerUp = true;
                             next = control.ListOfTiles[xPos, j].aditionalPowerUp(next, control.ListOfTiles[xPos, j].currentGem, objToDestroy);
+                            objectsFound += control.ListOfTiles[xPos, j].objectsFound;
                         }
                     }
                 }
@@ -487,6 +496,7 @@ public class GameTiles : MonoBehaviour
                     {
                         control.ListOfTiles[i, yPos].scannedPowerUp = true;
                         next = control.ListOfTiles[i, yPos].aditionalPowerUp(next, control.ListOfTiles[i, yPos].currentGem, objToDestroy);
+                        objectsFound += control.ListOfTiles[i, yPos].objectsFound;
                     }
                 }
                 counterForObjects = control.width;
@@ -610,8 +620,7 @@ public class GameTiles : MonoBehaviour
         totalMovementTime = time - 0.07f;
         while (currentMovementTime < totalMovementTime)
         {
-            // While `falling` is set the loop neither advances nor yields, so a true value here
-            // stalls the frame.
+            // While `falling` is set the loop waits out the frame without advancing.
             if (falling == false)
             {
                 currentMovementTime += Time.deltaTime;
@@ -622,8 +631,8 @@ public class GameTiles : MonoBehaviour
                 {
                     break;
                 }
-                yield return null;
             }
+            yield return null;
 
         }
 
@@ -721,9 +730,8 @@ public class GameTiles : MonoBehaviour
         {
 
             bool dontCheck = false;
-            // Only the first 35 slots are checked for visits. A group larger than that can revisit
-            // cells.
-            for (i = 0; i < 35; i++)
+            // Every slot written so far is checked for visits.
+            for (i = 0; i < counterForObjects; i++)
             {
                 if (control.ListOfTiles[tiles.xPos, tiles.yPos + 1].gameObject == objToDestroy[i])
                 {
@@ -740,7 +748,7 @@ public class GameTiles : MonoBehaviour
         {
 
             bool dontCheck = false;
-            for (i = 0; i < 35; i++)
+            for (i = 0; i < counterForObjects; i++)
             {
                 if (control.ListOfTiles[tiles.xPos, tiles.yPos - 1].gameObject == objToDestroy[i])
                 {
@@ -757,7 +765,7 @@ public class GameTiles : MonoBehaviour
         {
 
             bool dontCheck = false;
-            for (i = 0; i < 35; i++)
+            for (i = 0; i < counterForObjects; i++)
             {
                 if (control.ListOfTiles[tiles.xPos + 1, tiles.yPos].gameObject == objToDestroy[i])
                 {
@@ -777,7 +785,7 @@ public class GameTiles : MonoBehaviour
         {
 
             bool dontCheck = false;
-            for (i = 0; i < 35; i++)
+            for (i = 0; i < counterForObjects; i++)
             {
                 if (control.ListOfTiles[tiles.xPos - 1, tiles.yPos].gameObject == objToDestroy[i])
                 {

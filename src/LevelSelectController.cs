@@ -51,8 +51,8 @@ public class LevelSelectController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // done blocks repeats for 0.1 s while the key stays held.
-        if (Input.GetKey(KeyCode.Escape) && done)
+        // Only the first frame of a press counts, and done blocks a second press for 0.1 s.
+        if (Input.GetKeyDown(KeyCode.Escape) && done)
         {
             done = false;
             StartCoroutine(wait());

@@ -73,9 +73,9 @@ public class MenuController : MonoBehaviour
     void Update()
     {
 		
-		// done blocks repeats for 0.1 s while the key stays held. Without it, one press would
-		// close the about panel and then quit on the next frame.
-		if (Input.GetKey(KeyCode.Escape) && done)
+		// Only the first frame of a press counts, and done blocks a second press for 0.1 s, so
+		// holding the key closes the about panel without then quitting.
+		if (Input.GetKeyDown(KeyCode.Escape) && done)
         {
             done = false;
             StartCoroutine(wait());

@@ -8,7 +8,7 @@ using Random = UnityEngine.Random;
 
 /// <summary>
 /// Round timer. A marker slides from its start to x = 340 while the bar fills over `seconds`, and
-/// the game ends at 60 s.
+/// the game ends when the bar is full.
 /// </summary>
 public class timeS : MonoBehaviour
 {
@@ -74,8 +74,9 @@ public class timeS : MonoBehaviour
                     img.GetComponent<Image>().fillAmount = percent;
                 }
             }
-            // The end check uses a fixed 60, not `seconds`. `ended` makes endGame fire only once.
-            if (timer >= 60f && ended == false)
+            // The end check uses `seconds`, where the timer stops. `ended` makes endGame fire only
+            // once.
+            if (timer >= seconds && ended == false)
             {
                 ended = true;
                 control.endGame();

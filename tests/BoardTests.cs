@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -53,6 +54,34 @@ public class BoardTests
     }
 
     [Fact]
+    public void GemsStillSlidingEndInTheirCellsAndCanBeTapped()
+    {
+        GameController board = Play.OpenBoard();
+        Play.PaintNoMoves();
+        Play.Paint(4, (0, 9), (0, 8), (0, 7));
+        Play.Do("tap 0 9");
+        // Input opens as the first slides end; the gems dropped in at the top slide a frame more.
+        while (!board.clickAvailable)
+            Play.Do("wait 0.01");
+        // Dropped again while they slide, the gems still end in their cells.
+        Play.Paint(4, (0, 9), (0, 8), (0, 7));
+        Play.Do("tap 0 9", "wait 0.2");
+        Play.Paint(4, (0, 9), (1, 9), (2, 9));
+        Play.Do("tap 2 9", "wait 0.7");
+        Assert.All(Enumerable.Range(0, 10), row => Assert.Equal(board.topPos - 0.65f * row, board.ListOfTiles[0, row].transform.position.y, 3));
+
+        // A tap on a gem still sliding clears it, and the board doesn't freeze.
+        Play.Paint(4, (0, 9), (0, 8), (0, 7));
+        Play.Do("tap 0 9");
+        while (!board.clickAvailable)
+            Play.Do("wait 0.01");
+        Play.Paint(4, (0, 0), (0, 1), (0, 2));
+        GameTiles[] before = board.ListOfTiles.Cast<GameTiles>().ToArray();
+        Assert.True(Task.Run(() => Play.Do("tap 0 0", "wait 0.6")).Wait(10000), "the board froze");
+        Assert.Equal(3, Destroyed(before));
+    }
+
+    [Fact]
     public void BigGroupsShowTheComboBannerAndTenOrMoreCount()
     {
         GameController board = Play.OpenBoard();
@@ -67,6 +96,15 @@ public class BoardTests
         Play.Paint(4, Enumerable.Range(0, 8).Select(c => (c, 9)).Concat(new[] { (0, 8), (1, 8) }).ToArray());
         Assert.Contains("ComboText: AMAZING!", Play.Do("tap 0 9"));
         Assert.Equal(1, board.counter);
+
+        // A group of more than 35 is gathered once, each gem visited once.
+        Play.Do("wait 2");
+        Play.PaintNoMoves();
+        Play.Paint(4, Enumerable.Range(0, 40).Select(i => (i % 8, 5 + i / 8)).ToArray());
+        GameTiles[] before = board.ListOfTiles.Cast<GameTiles>().ToArray();
+        int score = board.totalScore;
+        Play.Do("tap 0 9", "wait 0.3");
+        Assert.Equal((40, score + 40), (Destroyed(before), board.totalScore));
     }
 
     [Fact]
@@ -120,8 +158,22 @@ public class BoardTests
         Play.Paint(5, (3, 5));
         Play.Paint(7, (4, 5));
         all = chained.ListOfTiles.Cast<GameTiles>().ToArray();
+        int total = chained.totalScore;
         Play.Do("tap 3 5", "wait 0.3");
-        Assert.Equal(14, Destroyed(all));
+        // The caught rocket's row counts too, the cells both areas hold twice.
+        Assert.Equal((14, total + 9 + 8), (Destroyed(all), chained.totalScore));
+
+        // A hammer that catches a rocket of each colour clears the board, past 80 entries.
+        Play.Do("wait 1.5");
+        Play.PaintNoMoves();
+        Play.Paint(6, (3, 5));
+        Play.Paint(8, (0, 5));
+        Play.Paint(9, (1, 5));
+        Play.Paint(10, (2, 5));
+        Play.Paint(11, (4, 5));
+        all = chained.ListOfTiles.Cast<GameTiles>().ToArray();
+        Play.Do("tap 3 5", "wait 0.3");
+        Assert.Equal(80, Destroyed(all));
     }
 
     [Fact]

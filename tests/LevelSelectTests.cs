@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -48,8 +49,9 @@ public class LevelSelectTests
         Assert.Equal(800f, control.challangemenu.transform.localPosition.y);
         Assert.True(control.challangeBg.activeSelf);
 
-        Play.Do("key Escape", "wait 0.6");
-        Assert.Equal((0, false), (control.levelSelectState, control.menuUp));
+        // Escape held for 0.2 s closes the panel and doesn't go on to the title.
+        Play.Do(Enumerable.Repeat("key Escape", 12).Append("wait 0.6").ToArray());
+        Assert.Equal((2, 0, false), (Host.sceneIndex, control.levelSelectState, control.menuUp));
         Assert.Equal(-2000f, control.challangemenu.transform.localPosition.y);
         Assert.False(control.challangeBg.activeSelf);
     }

@@ -39,7 +39,9 @@ public class MenuTests
         Assert.Contains("CloseAboutButton", Play.Do("click AboutButton"));
         Assert.DoesNotContain("AboutText", Play.Do("click CloseAboutButton"));
 
-        Play.Do("click AboutButton", "key Escape");
+        // Escape held for 0.2 s closes the panel and doesn't go on to quit.
+        Play.Do("click AboutButton");
+        Play.Do(Enumerable.Repeat("key Escape", 12).ToArray());
         Assert.False(GameObject.Find("AboutPanel") != null);
         Assert.False(Host.quitRequested);
         Play.Do("wait 0.2", "key Escape");

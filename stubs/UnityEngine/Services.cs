@@ -39,21 +39,26 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// A key that the player presses is down for one frame.
+    /// A key that the player presses is down for one frame; pressed again in the next frame, it is
+    /// held.
     /// </summary>
     public static class Input
     {
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> downLastFrame = new HashSet<KeyCode>();
 
         public static bool GetKey(KeyCode key)
         {
             return down.Contains(key);
         }
 
+        /// <summary>
+        /// Only the first frame of a press: a key held on from the frame before doesn't count.
+        /// </summary>
         public static bool GetKeyDown(KeyCode key)
         {
-            return down.Contains(key);
+            return down.Contains(key) && !downLastFrame.Contains(key);
         }
 
         internal static void Press(KeyCode key)
@@ -69,6 +74,8 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
+            downLastFrame.Clear();
+            downLastFrame.UnionWith(down);
             down.Clear();
         }
 
@@ -76,6 +83,7 @@ namespace UnityEngine
         {
             pressed.Clear();
             down.Clear();
+            downLastFrame.Clear();
         }
     }
 
