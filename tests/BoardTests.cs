@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -54,7 +55,7 @@ public class BoardTests
     }
 
     [Fact]
-    public void GemsStillSlidingEndInTheirCellsAndCanBeTapped()
+    public async Task GemsStillSlidingEndInTheirCellsAndCanBeTapped()
     {
         GameController board = Play.OpenBoard();
         Play.PaintNoMoves();
@@ -70,14 +71,15 @@ public class BoardTests
         Play.Do("tap 2 9", "wait 0.7");
         Assert.All(Enumerable.Range(0, 10), row => Assert.Equal(board.topPos - 0.65f * row, board.ListOfTiles[0, row].transform.position.y, 3));
 
-        // A tap on a gem still sliding clears it, and the board doesn't freeze.
+        // A tap on a gem still sliding clears it, and the board doesn't freeze: a frozen one times
+        // out.
         Play.Paint(4, (0, 9), (0, 8), (0, 7));
         Play.Do("tap 0 9");
         while (!board.clickAvailable)
             Play.Do("wait 0.01");
         Play.Paint(4, (0, 0), (0, 1), (0, 2));
         GameTiles[] before = board.ListOfTiles.Cast<GameTiles>().ToArray();
-        Assert.True(Task.Run(() => Play.Do("tap 0 0", "wait 0.6")).Wait(10000), "the board froze");
+        await Task.Run(() => Play.Do("tap 0 0", "wait 0.6")).WaitAsync(TimeSpan.FromSeconds(10));
         Assert.Equal(3, Destroyed(before));
     }
 
