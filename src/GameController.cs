@@ -297,23 +297,23 @@ public class GameController : MonoBehaviour
                 switch (rand)
                 {
                     case 0:
-                        go = (GameObject)Instantiate(redGem, new Vector2(x, y), transform.rotation);
+                        go = Instantiate(redGem, new Vector2(x, y), transform.rotation);
                         go.GetComponent<GameTiles>().currentGem = 0;
                         break;
                     case 1:
-                        go = (GameObject)Instantiate(pinkGem, new Vector2(x, y), transform.rotation);
+                        go = Instantiate(pinkGem, new Vector2(x, y), transform.rotation);
                         go.GetComponent<GameTiles>().currentGem = 1;
                         break;
                     case 2:
-                        go = (GameObject)Instantiate(blueGem, new Vector2(x, y), transform.rotation);
+                        go = Instantiate(blueGem, new Vector2(x, y), transform.rotation);
                         go.GetComponent<GameTiles>().currentGem = 2;
                         break;
                     case 3:
-                        go = (GameObject)Instantiate(greenGem, new Vector2(x, y), transform.rotation);
+                        go = Instantiate(greenGem, new Vector2(x, y), transform.rotation);
                         go.GetComponent<GameTiles>().currentGem = 3;
                         break;
                     case 4:
-                        go = (GameObject)Instantiate(orangeGem, new Vector2(x, y), transform.rotation);
+                        go = Instantiate(orangeGem, new Vector2(x, y), transform.rotation);
                         go.GetComponent<GameTiles>().currentGem = 4;
                         break;
                 }
@@ -502,19 +502,19 @@ public class GameController : MonoBehaviour
         {
             // Alpha is set to 0 here; FadeTextToFullAlpha, already started above, raises it on the
             // following frames.
-            color = new Color((float)1.0, (float)0.16, (float)0.16, 0f);
+            color = new Color(1.0f, 0.16f, 0.16f, 0f);
         }
         else if (currentGem == 1)
         {
-            color = new Color((float)0.90, (float)0, (float)0.74, 0f);
+            color = new Color(0.90f, 0f, 0.74f, 0f);
         }
         else if (currentGem == 2)
         {
-            color = new Color((float)0, (float)0.39, (float)1.00, 0f);
+            color = new Color(0f, 0.39f, 1.00f, 0f);
         }
         else if (currentGem == 3)
         {
-            color = new Color((float)0.11, (float)0.85, (float)0, 0f);
+            color = new Color(0.11f, 0.85f, 0f, 0f);
         }
         comboText.GetComponent<Text>().color = color;
 
@@ -532,7 +532,7 @@ public class GameController : MonoBehaviour
             // shrinks by a fifth of its growth step, so y is back to 1 with x. Each step waits on
             // both real and scaled time.
             panelTwo.transform.localScale = new Vector3(panelTwo.transform.localScale.x - 0.02f, panelTwo.transform.localScale.y - 0.001f);
-            yield return StartCoroutine(WaitForRealSeconds((float)0.01));
+            yield return StartCoroutine(WaitForRealSeconds(0.01f));
             yield return new WaitForSeconds(0.05f);
         } while (panelTwo.transform.localScale.x > 1f);
 
@@ -564,7 +564,7 @@ public class GameController : MonoBehaviour
                             // World position comes from the grid index. For example, cell [2,3]
                             // lands 1.3 right of topPosX and 1.95 below topPos, then 4 higher at
                             // spawn.
-                            go = (GameObject)Instantiate(redGem, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
+                            go = Instantiate(redGem, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
                             go.GetComponent<GameTiles>().currentGem = 0;
                             ListOfTiles[ix, iy] = (GameTiles)go.GetComponent(typeof(GameTiles));
                             ListOfTiles[ix, iy].xPos = ix;
@@ -572,7 +572,7 @@ public class GameController : MonoBehaviour
                             ListOfTiles[ix, iy].isNew = true;
                             break;
                         case 1:
-                            go = (GameObject)Instantiate(pinkGem, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
+                            go = Instantiate(pinkGem, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
                             go.GetComponent<GameTiles>().currentGem = 1;
                             ListOfTiles[ix, iy] = (GameTiles)go.GetComponent(typeof(GameTiles));
                             ListOfTiles[ix, iy].xPos = ix;
@@ -580,7 +580,7 @@ public class GameController : MonoBehaviour
                             ListOfTiles[ix, iy].isNew = true;
                             break;
                         case 2:
-                            go = (GameObject)Instantiate(blueGem, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
+                            go = Instantiate(blueGem, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
                             go.GetComponent<GameTiles>().currentGem = 2;
                             ListOfTiles[ix, iy] = (GameTiles)go.GetComponent(typeof(GameTiles));
                             ListOfTiles[ix, iy].xPos = ix;
@@ -588,7 +588,7 @@ public class GameController : MonoBehaviour
                             ListOfTiles[ix, iy].isNew = true;
                             break;
                         case 3:
-                            go = (GameObject)Instantiate(greenGem, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
+                            go = Instantiate(greenGem, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
                             ListOfTiles[ix, iy] = (GameTiles)go.GetComponent(typeof(GameTiles));
                             ListOfTiles[ix, iy].xPos = ix;
                             ListOfTiles[ix, iy].yPos = iy;
@@ -609,7 +609,7 @@ public class GameController : MonoBehaviour
                                 // coloured rockets at 9. The side rocket has no gate.
                                 if (PlayerPrefs.GetInt("level") >= 3)
                                 {
-                                    go = (GameObject)Instantiate(bomb, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
+                                    go = Instantiate(bomb, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
                                     ListOfTiles[ix, iy] = (GameTiles)go.GetComponent(typeof(GameTiles));
                                     ListOfTiles[ix, iy].xPos = ix;
                                     ListOfTiles[ix, iy].yPos = iy;
@@ -627,7 +627,7 @@ public class GameController : MonoBehaviour
                                 if (PlayerPrefs.GetInt("level") >= 6)
                                 {
 
-                                    go = (GameObject)Instantiate(hammer, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
+                                    go = Instantiate(hammer, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
                                     ListOfTiles[ix, iy] = (GameTiles)go.GetComponent(typeof(GameTiles));
                                     ListOfTiles[ix, iy].xPos = ix;
                                     ListOfTiles[ix, iy].yPos = iy;
@@ -639,7 +639,7 @@ public class GameController : MonoBehaviour
                             //ROCKET SIDE
                             else if (i == 4)
                             {
-                                go = (GameObject)Instantiate(rocketSide, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
+                                go = Instantiate(rocketSide, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
                                 ListOfTiles[ix, iy] = (GameTiles)go.GetComponent(typeof(GameTiles));
                                 ListOfTiles[ix, iy].xPos = ix;
                                 ListOfTiles[ix, iy].yPos = iy;
@@ -656,7 +656,7 @@ public class GameController : MonoBehaviour
                                     switch (i)
                                     {
                                         case 1:
-                                            go = (GameObject)Instantiate(redRocket, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
+                                            go = Instantiate(redRocket, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
                                             ListOfTiles[ix, iy] = (GameTiles)go.GetComponent(typeof(GameTiles));
                                             ListOfTiles[ix, iy].xPos = ix;
                                             ListOfTiles[ix, iy].yPos = iy;
@@ -664,7 +664,7 @@ public class GameController : MonoBehaviour
                                             ListOfTiles[ix, iy].isNew = true;
                                             break;
                                         case 2:
-                                            go = (GameObject)Instantiate(pinkRocket, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
+                                            go = Instantiate(pinkRocket, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
                                             ListOfTiles[ix, iy] = (GameTiles)go.GetComponent(typeof(GameTiles));
                                             ListOfTiles[ix, iy].xPos = ix;
                                             ListOfTiles[ix, iy].yPos = iy;
@@ -672,7 +672,7 @@ public class GameController : MonoBehaviour
                                             ListOfTiles[ix, iy].isNew = true;
                                             break;
                                         case 3:
-                                            go = (GameObject)Instantiate(blueRocket, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
+                                            go = Instantiate(blueRocket, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
                                             ListOfTiles[ix, iy] = (GameTiles)go.GetComponent(typeof(GameTiles));
                                             ListOfTiles[ix, iy].xPos = ix;
                                             ListOfTiles[ix, iy].yPos = iy;
@@ -680,7 +680,7 @@ public class GameController : MonoBehaviour
                                             ListOfTiles[ix, iy].isNew = true;
                                             break;
                                         case 4:
-                                            go = (GameObject)Instantiate(greenRocket, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
+                                            go = Instantiate(greenRocket, new Vector2((ix * 0.65f) + topPosX, (iy * -0.65f) + topPos + 4f), transform.rotation);
                                             ListOfTiles[ix, iy] = (GameTiles)go.GetComponent(typeof(GameTiles));
                                             ListOfTiles[ix, iy].xPos = ix;
                                             ListOfTiles[ix, iy].yPos = iy;
@@ -1202,19 +1202,19 @@ public class GameController : MonoBehaviour
 
         if (currentGem == 0)
         {
-            color = new Color((float)1.0, (float)0.16, (float)0.16, 0f);
+            color = new Color(1.0f, 0.16f, 0.16f, 0f);
         }
         else if (currentGem == 1)
         {
-            color = new Color((float)0.90, (float)0, (float)0.74, 0f);
+            color = new Color(0.90f, 0f, 0.74f, 0f);
         }
         else if (currentGem == 2)
         {
-            color = new Color((float)0, (float)0.39, (float)1.00, 0f);
+            color = new Color(0f, 0.39f, 1.00f, 0f);
         }
         else if (currentGem == 3)
         {
-            color = new Color((float)0.11, (float)0.85, (float)0, 0f);
+            color = new Color(0.11f, 0.85f, 0f, 0f);
         }
         comboText.GetComponent<Text>().color = color;
 
@@ -1224,13 +1224,13 @@ public class GameController : MonoBehaviour
             // reaches 25 (84 steps), so the scale limit normally ends the growth.
             angle += .3f;
             panelTwo.transform.localScale = new Vector3(panelTwo.transform.localScale.x + 0.04f, panelTwo.transform.localScale.y + 0.02f);
-            yield return StartCoroutine(WaitForRealSeconds((float)0.01));
+            yield return StartCoroutine(WaitForRealSeconds(0.01f));
         } while ((panelTwo.transform.localScale.x <= 2.5f) && (angle <= 25));
         do
         {
             angle -= .3f;
             panelTwo.transform.localScale = new Vector3(panelTwo.transform.localScale.x - 0.04f, panelTwo.transform.localScale.y - 0.02f);
-            yield return StartCoroutine(WaitForRealSeconds((float)0.01));
+            yield return StartCoroutine(WaitForRealSeconds(0.01f));
         } while ((panelTwo.transform.localScale.x > 1f) && (angle >= -25));
 
         resetTextToDefault();

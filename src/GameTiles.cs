@@ -814,31 +814,31 @@ public class GameTiles : MonoBehaviour
         {
             case 0:
                 currentGem = 0;
-                go = Instantiate(redGem, transform.position, transform.rotation) as GameObject;
+                go = Instantiate(redGem, transform.position, transform.rotation);
                 go.transform.parent = parent.transform;
                 currentGemObj = go;
                 break;
             case 1:
                 currentGem = 1;
-                go = Instantiate(pinkGem, transform.position, transform.rotation) as GameObject;
+                go = Instantiate(pinkGem, transform.position, transform.rotation);
                 go.transform.parent = parent.transform;
                 currentGemObj = go;
                 break;
             case 2:
                 currentGem = 2;
-                go = Instantiate(blueGem, transform.position, transform.rotation) as GameObject;
+                go = Instantiate(blueGem, transform.position, transform.rotation);
                 go.transform.parent = parent.transform;
                 currentGemObj = go;
                 break;
             case 3:
                 currentGem = 3;
-                go = Instantiate(greenGem, transform.position, transform.rotation) as GameObject;
+                go = Instantiate(greenGem, transform.position, transform.rotation);
                 go.transform.parent = parent.transform;
                 currentGemObj = go;
                 break;
             case 4:
                 currentGem = 4;
-                go = Instantiate(orangeGem, transform.position, transform.rotation) as GameObject;
+                go = Instantiate(orangeGem, transform.position, transform.rotation);
                 go.transform.parent = parent.transform;
                 currentGemObj = go;
                 break;

@@ -95,7 +95,7 @@ public class timeS : MonoBehaviour
         {
             if (control.pauseOn == false)
             {
-                rand = (int)rnd.Next(180);
+                rand = rnd.Next(180);
 
                 transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, rand));
                 transform.localScale = new Vector3(((float)rnd.NextDouble() * 1f) + 1.5f, ((float)rnd.NextDouble() * 1f) + 1.5f);
