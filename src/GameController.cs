@@ -411,13 +411,13 @@ public class GameController : MonoBehaviour
         {
             for (int j = 0; j < height; j++)
             {
-                ListOfTiles[i, j].CheckUpDownLeftRight(ListOfTiles[i, j].gameObject, "asd");
+                ListOfTiles[i, j].CheckUpDownLeftRight(ListOfTiles[i, j].gameObject, "none");
                 int counter = 0;
                 // Distinct removes tiles listed twice, so a gem reached by two paths is counted
                 // once. Counting then stops at the first null entry, so objToDestroy must keep its
                 // members packed at the front with a null after them.
-                GameObject[] uniqueUid = ListOfTiles[i, j].objToDestroy.ToList().Distinct().ToList().ToArray();
-                for (counter = 0; uniqueUid[counter] != null; counter++)
+                GameObject[] uniqueTiles = ListOfTiles[i, j].objToDestroy.ToList().Distinct().ToList().ToArray();
+                for (counter = 0; uniqueTiles[counter] != null; counter++)
                 {
 
                 }
@@ -463,10 +463,10 @@ public class GameController : MonoBehaviour
         {
             for (int j = 0; j < height; j++)
             {
-                ListOfTiles[i, j].CheckUpDownLeftRight(ListOfTiles[i, j].gameObject, "asd");
+                ListOfTiles[i, j].CheckUpDownLeftRight(ListOfTiles[i, j].gameObject, "none");
                 int counter = 0;
-                GameObject[] uniqueUid = ListOfTiles[i, j].objToDestroy.ToList().Distinct().ToList().ToArray();
-                for (counter = 0; uniqueUid[counter] != null; counter++)
+                GameObject[] uniqueTiles = ListOfTiles[i, j].objToDestroy.ToList().Distinct().ToList().ToArray();
+                for (counter = 0; uniqueTiles[counter] != null; counter++)
                 {
 
                 }

@@ -55,7 +55,7 @@ public class GameTiles : MonoBehaviour
     /// twice.
     /// </summary>
     private bool scannedPowerUp;
-    private Coroutine queue;
+    private Coroutine slide;
 
     void Awake()
     {
@@ -89,7 +89,7 @@ public class GameTiles : MonoBehaviour
             isNew = false;
             Vector3 end1 = new Vector3(transform.position.x, topYpos - 0.65f * yPos, 0f);
 
-            queue = StartCoroutine(moveObject(0.01f * 50, end1, transform));
+            slide = StartCoroutine(moveObject(0.01f * 50, end1, transform));
         }
     }
 
@@ -100,12 +100,12 @@ public class GameTiles : MonoBehaviour
         // so two slides do not fight over the same transform.
         if (moveDownAmmount != 0)
         {
-            if (queue != null) StopCoroutine(queue);
+            if (slide != null) StopCoroutine(slide);
 
             // The target is the cell's own place, 0.65 world units per row below the top, so a
             // slide cut short midway still ends in its cell.
             Vector3 end1 = new Vector3(transform.position.x, topYpos - 0.65f * yPos, 0f);
-            queue = StartCoroutine(moveObject(0.01f * 50, end1, transform));
+            slide = StartCoroutine(moveObject(0.01f * 50, end1, transform));
             moveDownAmmount = 0;
         }
 
@@ -124,7 +124,7 @@ public class GameTiles : MonoBehaviour
             objectsFound = 0;
             if (currentGem < 5)
             {
-                CheckUpDownLeftRight(gameObject, "asd");
+                CheckUpDownLeftRight(gameObject, "none");
                
             }
             // A bonus is gathered only when input is open, so a locked tap marks no piece as
@@ -670,7 +670,7 @@ public class GameTiles : MonoBehaviour
 
         }
 
-        #region ololo
+        #region Drop tiles into emptied cells
 
         // Each pass moves a tile down by only one cell. Ten passes close gaps up to ten rows deep
         // in one column.
