@@ -846,8 +846,7 @@ public class GameController : MonoBehaviour
         gameEnded = true;
         // timeScale is reset here too, because fire mode may still be active when the round ends.
         Time.timeScale = 1f;
-        int rand = 0;
-        rand = rnd.Next(4);
+        int rand = rnd.Next(4);
         switch (rand)
         {
             case 0:

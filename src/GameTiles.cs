@@ -672,9 +672,9 @@ public class GameTiles : MonoBehaviour
 
         #region Drop tiles into emptied cells
 
-        // Each pass moves a tile down by only one cell. Ten passes close gaps up to ten rows deep
-        // in one column.
-        for (int k = 0; k < 10; k++)
+        // Each pass moves a tile down by only one cell. One pass per row closes a gap as deep as
+        // the column.
+        for (int k = 0; k < control.height; k++)
         {
             for (int i = 0; i < control.width; i++)
             {
